@@ -1,0 +1,75 @@
+using MellaTia.Views;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace MellaTia.Models
+{
+    public class ThreadCreator
+    {
+        public ThreadCreator(string exePath, AppButton app)
+        {
+            ProcessToThread processCreator = new ProcessToThread(exePath);
+            // Starts the process on a separate thread so the UI does not wait on Process.Start.
+            Thread t = new Thread(processCreator.OpenProcess);
+            t.Start();
+            // The thread may already have finished or not yet run, so this flag is not set on
+            // every successful start.
+            if (t.ThreadState == System.Threading.ThreadState.Running)
+                app.HasNewProcessStartet = true;
+        }
+
+        public ThreadCreator(string exePath, string args)
+        {
+            ProcessToThread processCreator = new ProcessToThread(exePath, args);
+            Thread t = new Thread(processCreator.OpenProcess);
+            t.Start();
+        }
+    }
+    public class ProcessToThread 
+    {
+        private readonly string exePath;
+        private readonly string args;
+
+        public ProcessToThread(string exePath)
+        {
+            this.exePath = exePath;
+        }
+        public ProcessToThread(string exePath, string args)
+        {
+            this.exePath = exePath;
+            this.args = args;
+        }
+        public void OpenProcess()
+        {
+            using (Process process = new Process())
+            {        
+                // With arguments, start failures are swallowed; without them, an exception from
+                // Process.Start ends this thread unhandled.
+                if (File.Exists(exePath) && !string.IsNullOrWhiteSpace(args))
+                {
+                    process.StartInfo.Arguments = args;
+                    process.StartInfo.FileName = exePath;
+                    try
+                    {
+                        process.Start();
+                        return;
+                    }
+                    catch (System.Exception)
+                    {
+                        return;
+
+                    }
+                }
+                // A missing file does nothing at all, with no error reported.
+                if (File.Exists(exePath))
+                {
+                    process.StartInfo.FileName = exePath;
+                    process.Start();
+                }
+            }
+        }
+
+        
+    }
+}

@@ -81,7 +81,8 @@ namespace Zenledex.API
     }
     public class VersionChecker
     {
-        const string ApiUrl = "https://zenledex.com/?modul=apiupdater";
+        // ZENLEDEX_API_URL, read each time the URL is built, points runs and tests at another server.
+        static string ApiUrl => Environment.GetEnvironmentVariable("ZENLEDEX_API_URL") ?? "https://zenledex.com/?modul=apiupdater";
 
         public static LauncherVersion IsUpdateAvailable(string currentVersion)
         {

@@ -18,20 +18,13 @@ namespace Zenledex.CylaTraUpdater
 
         private void OpenAtLauncherCenter()
         {
-            int ReturnCfgValue(string input)
-            {
-                int i = input.Length - 1;
-                while (input[i] != ' ')
-                    i--;
-                return System.Convert.ToInt32(input.Substring(i));
-            }
+            // The launcher saves its LauncherConfig there as indented JSON before it starts the updater.
+            var config = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Zenledex", "CylaTra"), "Config.cfg")));
 
-            string[] lines = File.ReadAllLines(Path.Combine(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "Zenledex", "CylaTra"), "Config.cfg"));
-
-            double top = ReturnCfgValue(lines[0]);
-            double left = ReturnCfgValue(lines[1]);
-            double height = ReturnCfgValue(lines[2]);
-            double width = ReturnCfgValue(lines[3]);
+            double top = (double)config["WindowTop"];
+            double left = (double)config["WindowLeft"];
+            double height = (double)config["WindowHeight"];
+            double width = (double)config["WindowWidth"];
 
             System.Windows.Forms.Screen screen = System.Windows.Forms.Screen.FromRectangle(new System.Drawing.Rectangle(System.Convert.ToInt32(left), System.Convert.ToInt32(top), System.Convert.ToInt32(width), System.Convert.ToInt32(height)));
             this.Left = left + width / 2.0 - this.Width / 2.0;

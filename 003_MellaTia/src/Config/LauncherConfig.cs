@@ -1,4 +1,5 @@
 using MellaTia.Models;
+using Enums = MellaTia.Models.Enums;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -3,7 +3,7 @@ using System.Runtime.ConstrainedExecution;
 
 namespace MellaTia.Models
 {
-    public class Enums
+    namespace Enums
     {
         public enum AppColors
         {

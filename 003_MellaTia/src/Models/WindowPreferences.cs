@@ -1,6 +1,6 @@
 using MellaTia.Views;
 using System.Windows;
-using static MellaTia.Models.Enums;
+using MellaTia.Models.Enums;
 
 namespace MellaTia.Models
 {

@@ -1,7 +1,6 @@
 using Zenledex.API;
 using MellaTia.Models;
 using MellaTia.Models.Enums;
-using MellaTia.Models.Traffic;
 using System;
 using System.CodeDom.Compiler;
 using System.ComponentModel;

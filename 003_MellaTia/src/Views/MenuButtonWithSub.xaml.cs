@@ -1,5 +1,4 @@
 using MellaTia.Config;
-using MellaTia.Handlers;
 using MellaTia.Models.Enums;
 using MellaTia.Properties;
 using System;

@@ -427,11 +427,11 @@ namespace MellaTia.Views
                     string currentDir = Directory.GetCurrentDirectory();
 
                     // Saving update path and update file
-                    string cd = PathUpdate;
+                    string cd = Path.GetDirectoryName(PathUpdate);
                     // The working directory is switched so the updater starts inside its own
                     // folder; it is restored afterwards only when no exception occurs.
-                    Directory.SetCurrentDirectory(PathUpdate);
-                    string appName = Path.Combine(cd, "StatikUpdate.exe");
+                    Directory.SetCurrentDirectory(cd);
+                    string appName = PathUpdate;
 
                     // Starting the application
                     using (Process p = new Process())

@@ -1,0 +1,28 @@
+namespace MellaTia.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "16.10.0.0")]
+    public sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://zenledex.example")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string zenledexServer {
+            get {
+                return ((string)(this["zenledexServer"]));
+            }
+            set {
+                this["zenledexServer"] = value;
+            }
+        }
+    }
+}

@@ -481,7 +481,8 @@ namespace ZENVEVIO_Installer
 
         /// <summary>
         /// Aborts the worker thread, then moves the backed-up entries back into the install path.
-        /// Only the top level of the backup folder is walked.
+        /// The files at the top of the backup folder are moved back, each backed-up folder is merged
+        /// back into its installed folder.
         /// </summary>
         private static void CancelInstallation()
         {
@@ -497,8 +498,7 @@ namespace ZENVEVIO_Installer
                 foreach (string fil in Directory.GetFiles(_backupPath))
                 {
                     string filName = Path.GetFileName(fil);
-                    // The first character of each backed-up name is dropped before it is restored.
-                    string filName2 = filName.Remove(0, 1);
+                    string filName2 = filName;
 
                     string toPath = Path.Combine(_installPath, filName2);
 
@@ -513,14 +513,14 @@ namespace ZENVEVIO_Installer
                 foreach (string dir in Directory.GetDirectories(_backupPath))
                 {
                     string dirName = Path.GetFileName(dir);
-                    string dirName2 = dirName.Remove(0, 1);
+                    string dirName2 = dirName;
 
                     string toPath = Path.Combine(_installPath, dirName2);
                     if (File.Exists(toPath))
                         File.Delete(toPath);
 
-                    // File.Move is used on a folder path here.
-                    File.Move(dir, toPath);
+                    // The backed-up files go back into the installed folder, over the ones the install put there.
+                    Microsoft.VisualBasic.FileIO.FileSystem.MoveDirectory(dir, toPath, true);
 
                     _filesReady--;
                     Installation.Communicate(_fileCount, _filesReady, string.Format("gelöscht: {0}", dirName), "");

@@ -20,7 +20,19 @@ namespace ZENVEVIO_Installer
             Application.ThreadException += (sender, e) => Log.Write(e.Exception.ToString(), LogLevel.Error);
 
             Installer.IsLauncherOnly = args.Any(arg => arg.Equals("/launcheronly", StringComparison.OrdinalIgnoreCase));
-            Application.Run(new Installation(Path.GetDirectoryName(Application.ExecutablePath)));
+            Installation window;
+            try
+            {
+                window = new Installation(Path.GetDirectoryName(Application.ExecutablePath));
+            }
+            catch (Exception ex)
+            {
+                // Lang's message when the language files are missing, as in an unpacked zip.
+                Log.Write(ex.Message, LogLevel.Error);
+                MessageBox.Show(ex.Message, "ZENVEVIO Installation", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Application.Run(window);
         }
     }
 }

@@ -68,6 +68,7 @@ namespace MellaTia
             }
             SideMenu.BtnWinOpen.ChkBxMenuButton.IsChecked = config.ChkRun;
             SideMenu.BtnHide.ChkBxMenuButton.IsChecked = !IsNICanvasShown;
+            Splitter.rotateTransform.Angle = IsNICanvasShown ? 90 : 0;
         }
 
         public AppManager AppManager { get; private set; }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
+using System.Threading.Tasks;
 using log4net;
 using Xunit;
 using Zenledex.CylaTraUpdater;
@@ -35,13 +36,13 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void Downloader_fetches_the_release_zip_with_its_progress()
+        public async Task Downloader_fetches_the_release_zip_with_its_progress()
         {
             var viewModel = new DownloadWindowViewModel();
             var downloader = new Downloader(viewModel);
             string url = standIn.Server.NewestAbove("1.0.0.0").VersionUrl;
 
-            string zip = downloader.DownloadUpdate(url).Result;
+            string zip = await downloader.DownloadUpdate(url);
 
             Assert.True(downloader.IsCompleted);
             Assert.Equal(100, viewModel.CurrentProgress);
@@ -51,13 +52,12 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void Downloader_fails_for_a_release_the_server_does_not_have()
+        public async Task Downloader_fails_for_a_release_the_server_does_not_have()
         {
             var downloader = new Downloader(new DownloadWindowViewModel());
             string url = standIn.Server.NewestAbove("1.0.0.0").VersionUrl.Replace("1.1.0.0", "9.9.9.9");
 
-            var error = Assert.Throws<AggregateException>(() => downloader.DownloadUpdate(url).Result);
-            Assert.IsType<WebException>(error.InnerException);
+            await Assert.ThrowsAsync<WebException>(() => downloader.DownloadUpdate(url));
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 using Zenledex.API;
 
@@ -19,9 +20,9 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void GetAsync_returns_the_body_as_text()
+        public async Task GetAsync_returns_the_body_as_text()
         {
-            string body = HttpTools.GetAsync(standIn.Server.ApiUrl + "&action=cylatraupdateavailable&currentversion=1.0.0.0").Result;
+            string body = await HttpTools.GetAsync(standIn.Server.ApiUrl + "&action=cylatraupdateavailable&currentversion=1.0.0.0");
 
             Assert.Contains("\"VersionNumber\":\"1.1.0.0\"", body);
         }
@@ -49,7 +50,7 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void GetAsync_decompresses_a_gzip_body()
+        public async Task GetAsync_decompresses_a_gzip_body()
         {
             byte[] body;
             using (var compressed = new MemoryStream())
@@ -61,7 +62,7 @@ namespace Suite.Tests
             byte[] head = Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Encoding: gzip\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n");
 
             using (var server = new RawServer(head.Concat(body).ToArray()))
-                Assert.Equal("packed", HttpTools.GetAsync(server.Url).Result);
+                Assert.Equal("packed", await HttpTools.GetAsync(server.Url));
         }
 
         [Fact]

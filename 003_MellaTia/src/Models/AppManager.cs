@@ -137,8 +137,10 @@ namespace MellaTia.Models
             foreach (S2KAppData appDatum in this.LauncherConfig.S2KAppData)
             {
                 // Only the file name is kept, so a moved installation still resolves. For example
-                // "D:\Old\Tool.exe" becomes InstallPath + "\Tool.exe".
-                appDatum.ExePath = Path.Combine(this.InstallPath, Path.GetFileName(appDatum.ExePath));
+                // "D:\Old\Tool.exe" becomes InstallPath + "\Tool.exe". A removed tool's path was
+                // saved as null and stays null, so it is read back as not installed.
+                if (appDatum.ExePath != null)
+                    appDatum.ExePath = Path.Combine(this.InstallPath, Path.GetFileName(appDatum.ExePath));
             }
 
             foreach (S2KAppData appDatum in this.LauncherConfig.S2KAppData)

@@ -490,6 +490,9 @@ namespace MellaTia.Views
 
         private void MainBorder_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            // A press that ends without a drag gives the tile back its grid point.
+            if (isLeftMouseButtonDownOnApp && !inDrag)
+                anchorPoint = pointBeforeDrag;
             isLeftMouseButtonDownOnApp = false;
 
             if (!mainWindow.IsShadowShown)

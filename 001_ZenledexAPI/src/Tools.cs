@@ -91,12 +91,13 @@ namespace Zenledex.API
 
             var task = Task.Run(() => HttpTools.GetAsync(url));
             // Waits at most 2 seconds (2000 ms) for the request; the task is not cancelled and
-            // keeps running in the background when the wait times out.
-            task.Wait((int)TimeSpan.FromSeconds(2).TotalMilliseconds);
+            // keeps running in the background when the wait times out. WaitAny, unlike Wait,
+            // does not throw when the request fails.
+            Task.WaitAny(new Task[] { task }, (int)TimeSpan.FromSeconds(2).TotalMilliseconds);
 
-            // A timed-out or cancelled request yields null, so callers treat "no answer" the same
-            // as "no update".
-            if (task.IsCompleted == false || task.IsCanceled)
+            // A timed-out, cancelled or failed request (an error status among them) yields null,
+            // so callers treat "no answer" the same as "no update".
+            if (task.IsCompleted == false || task.IsCanceled || task.IsFaulted)
                 return null;
 
             var json = task.Result;

@@ -72,7 +72,7 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void IsUpdateAvailable_is_null_without_an_answer_within_two_seconds()
+        public void IsUpdateAvailable_is_null_without_an_answer_within_two_seconds_or_with_an_error_status()
         {
             using (var silent = new RawServer(null))
             {
@@ -81,8 +81,14 @@ namespace Suite.Tests
 
                 Assert.Null(VersionChecker.IsUpdateAvailable("1.0.0.0"));
                 Assert.InRange(watch.ElapsedMilliseconds, 1900, 4000);
-                Environment.SetEnvironmentVariable("ZENLEDEX_API_URL", standIn.Server.ApiUrl);
             }
+            using (var failing = new RawServer(Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 0\r\nConnection: close\r\n\r\n")))
+            {
+                Environment.SetEnvironmentVariable("ZENLEDEX_API_URL", failing.Url + "?modul=apiupdater");
+
+                Assert.Null(VersionChecker.IsUpdateAvailable("1.0.0.0"));
+            }
+            Environment.SetEnvironmentVariable("ZENLEDEX_API_URL", standIn.Server.ApiUrl);
         }
     }
 }

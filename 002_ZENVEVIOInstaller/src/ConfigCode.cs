@@ -63,12 +63,16 @@ namespace ZENVEVIO_Installer {
 				cc.Valid = false;
 			}
 
-			// The blocks still hold 0-9, but only 1-9 and A-Z are valid in the base conversion, so
-			// any digit 0 in a block throws ArgumentException.
-			cc.Kundennummer = (int)ArbitraryToDecimalSystem(blocks[0].ToUpper(), -1);
-			cc.ProgBlock1   = (int)ArbitraryToDecimalSystem(blocks[1].ToUpper(), -1);
-			cc.ProgBlock2   = (int)ArbitraryToDecimalSystem(blocks[2].ToUpper(), -1);
-			cc.Quersumme    = (int)ArbitraryToDecimalSystem(blocks[3].ToUpper(), -1);
+			// Only 1-9 and A-Z are valid in the base conversion; any other character, such as a
+			// space or punctuation, throws ArgumentException and makes the code invalid.
+			try {
+				cc.Kundennummer = (int)ArbitraryToDecimalSystem(blocks[0].ToUpper(), -1);
+				cc.ProgBlock1   = (int)ArbitraryToDecimalSystem(blocks[1].ToUpper(), -1);
+				cc.ProgBlock2   = (int)ArbitraryToDecimalSystem(blocks[2].ToUpper(), -1);
+				cc.Quersumme    = (int)ArbitraryToDecimalSystem(blocks[3].ToUpper(), -1);
+			} catch (ArgumentException) {
+				cc.Valid = false;
+			}
 
 			// Check Quersumme
 			int calc_quersumme = 0;

@@ -256,18 +256,8 @@ namespace ZENVEVIO_Installer
 
         private void _codeApply_Click(object sender, EventArgs e)
         {
-            ConfigCode code;
-            try
-            {
-                code = ConfigCode.ValidateCode(_code.Text.Trim());
-            }
-            catch (ArgumentException)
-            {
-                // A character outside the code's alphabet.
-                code = null;
-            }
-
-            if (code == null || !code.Valid)
+            ConfigCode code = ConfigCode.ValidateCode(_code.Text.Trim());
+            if (!code.Valid)
             {
                 MessageBox.Show(this, Lang.L("codeInvalid"), Lang.L("error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;

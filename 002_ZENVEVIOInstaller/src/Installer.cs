@@ -480,14 +480,18 @@ namespace ZENVEVIO_Installer
         }
 
         /// <summary>
-        /// Aborts the worker thread, then moves the backed-up entries back into the install path.
+        /// Aborts the worker thread and waits for it to end, then moves the backed-up entries back
+        /// into the install path.
         /// The files at the top of the backup folder are moved back, each backed-up folder is merged
         /// back into its installed folder.
         /// </summary>
         private static void CancelInstallation()
         {
             if (_t != null)
+            {
                 _t.Abort();
+                _t.Join();
+            }
 
             GC.Collect();
 

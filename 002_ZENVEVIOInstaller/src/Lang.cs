@@ -78,7 +78,8 @@ namespace ZENVEVIO_Installer
                         l._list = new Dictionary<string, string>();
                         foreach (XmlNode item in root.ChildNodes)
                         {
-                            if (item.Attributes["key"] != null)
+                            // A comment or text node has no attributes and is skipped.
+                            if (item.Attributes?["key"] != null)
                             {
                                 // Keys are stored in lower case to match L. Dictionary.Add throws
                                 // on a duplicate key, and the catch below turns that into the

@@ -257,11 +257,12 @@ namespace ZENVEVIO_Installer {
                                 if(m.Name != "CylaTra") {
                                     GetDllInformation(file, vCE);
                                 }
-                                else {
-                                    string dummy = FileVersionInfo.GetVersionInfo(Path.ChangeExtension(file, "exe")).FileVersion;
-                                    int index = dummy.Length - 1;
-                                    while(dummy[index] != '.') index--;
-                                    dummy = dummy.Substring(0, index);
+                                else if(File.Exists(Path.ChangeExtension(file, "exe"))) {
+                                    // The last part of the file version is dropped; a version
+                                    // without a dot, or none at all, is kept as it is.
+                                    string dummy = FileVersionInfo.GetVersionInfo(Path.ChangeExtension(file, "exe")).FileVersion ?? string.Empty;
+                                    int index = dummy.LastIndexOf('.');
+                                    if(index > 0) dummy = dummy.Substring(0, index);
                                     vCE.Name = vCE.VersionPW = dummy;
                                 }
                                 vCE.SelectedChanged += m.V_SelectedChanged;
@@ -280,11 +281,12 @@ namespace ZENVEVIO_Installer {
                                 if(m.Name != "CylaTra") {
                                     GetDllInformation(file, vCD);
                                 }
-                                else {
-                                    string dummy = FileVersionInfo.GetVersionInfo(Path.ChangeExtension(file, "exe")).FileVersion;
-                                    int index = dummy.Length - 1;
-                                    while(dummy[index] != '.') index--;
-                                    dummy = dummy.Substring(0, index);
+                                else if(File.Exists(Path.ChangeExtension(file, "exe"))) {
+                                    // The last part of the file version is dropped; a version
+                                    // without a dot, or none at all, is kept as it is.
+                                    string dummy = FileVersionInfo.GetVersionInfo(Path.ChangeExtension(file, "exe")).FileVersion ?? string.Empty;
+                                    int index = dummy.LastIndexOf('.');
+                                    if(index > 0) dummy = dummy.Substring(0, index);
                                     vCD.Name = vCD.VersionPW = dummy;
                                 }
                                 vCD.SelectedChanged += m.V_SelectedChanged;
@@ -306,14 +308,13 @@ namespace ZENVEVIO_Installer {
                                 }
                                 else {
                                     // A local launcher lives in the LAUNCHER subfolder. If it is
-                                    // absent, the name stays null, and NeedNewPW treats a null
-                                    // name as not installed.
+                                    // absent, the name stays "-", and NeedNewPW treats "-" as not
+                                    // installed.
                                     string file2 = Path.Combine(Path.Combine(path, "LAUNCHER"), m._exe);
                                     if(File.Exists(file2)) {
-                                        string dummy = FileVersionInfo.GetVersionInfo(file2).FileVersion;
-                                        int index = dummy.Length - 1;
-                                        while(dummy[index] != '.') index--;
-                                        dummy = dummy.Substring(0, index);
+                                        string dummy = FileVersionInfo.GetVersionInfo(file2).FileVersion ?? string.Empty;
+                                        int index = dummy.LastIndexOf('.');
+                                        if(index > 0) dummy = dummy.Substring(0, index);
                                         vHDD.Name = vHDD.VersionPW = dummy;
                                     }
                                 }
@@ -322,14 +323,14 @@ namespace ZENVEVIO_Installer {
                             }
                         }
 
-                        // Get pre-selected packages
-                        if(_selectedPackage == "CD" && m._versionCD != null) {
+                        // Get pre-selected packages; the disabled placeholder is never selected.
+                        if(_selectedPackage == "CD" && !m._versionCD.Disabled) {
                             m._versionCD.Selected = true;
                         }
-                        else if(_selectedPackage == "CE" && m._versionCE != null) {
+                        else if(_selectedPackage == "CE" && !m._versionCE.Disabled) {
                             m._versionCE.Selected = true;
                         }
-                        else if(_selectedPackage == "HDD" && m._versionHDD != null) {
+                        else if(_selectedPackage == "HDD" && !m._versionHDD.Disabled) {
                             m._versionHDD.Selected = true;
                         }
 
@@ -339,9 +340,9 @@ namespace ZENVEVIO_Installer {
                             if(m.VersionHDD.Name == m.VersionCD.Name)
                                 m.VersionCD.Selected = false;
                         
-                        // In launcher-only mode the Eurocode edition is forced on. This can
-                        // reselect the shared placeholder when no EC media was found.
-                        if(isLauncherOnly) m.VersionCD.Selected = true;
+                        // In launcher-only mode the Eurocode edition is forced on, when EC media
+                        // was found.
+                        if(isLauncherOnly && !m.VersionCD.Disabled) m.VersionCD.Selected = true;
 
                         if(paths.ContainsKey("Icon")) {
                             // Find icon
@@ -354,9 +355,8 @@ namespace ZENVEVIO_Installer {
                         }
 
                         // A module is listed only when the folder of its Eurocode source exists.
-                        // The placeholder has no Path, so this step needs the EC path to be
-                        // present.
-                        if(Directory.Exists(Directory.GetParent(m.VersionCD.Path).ToString()))
+                        // The placeholder has no Path, so a module without EC media is left out.
+                        if(m.VersionCD.Path != null && Directory.Exists(Directory.GetParent(m.VersionCD.Path).ToString()))
                         {
                             _modules.Add(m);
                         }
@@ -447,7 +447,7 @@ namespace ZENVEVIO_Installer {
                         break;
                     case "CE":
                         _selectedPackage = "CE";
-                        if(m._versionCE != null) m._versionCE.Selected = set;
+                        if(m._versionCE != null && !m._versionCE.Disabled) m._versionCE.Selected = set;
                         break;
                     case "HDD":
                         _selectedPackage = "HDD";

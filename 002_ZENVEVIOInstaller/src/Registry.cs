@@ -8,12 +8,13 @@ namespace ZENVEVIO_Installer {
         /// </summary>
         public static bool SetValue(string key, object value) {
 
-            RegistryKey rk = Open(@"SOFTWARE\Zenledex GmbH\Statik", null, true);
-            if(rk != null) {
-                try {
-                    rk.SetValue(key, value);
-                    return true;
-                } catch { }
+            using(RegistryKey rk = Open(@"SOFTWARE\Zenledex GmbH\Statik", null, true)) {
+                if(rk != null) {
+                    try {
+                        rk.SetValue(key, value);
+                        return true;
+                    } catch { }
+                }
             }
             return false;
         }
@@ -22,11 +23,12 @@ namespace ZENVEVIO_Installer {
         /// the cast.
         /// </summary>
         public static string GetValue(string key) {
-            RegistryKey rk = Open(@"SOFTWARE\Zenledex GmbH\Statik", null);
-            if(rk != null) {
-                object result = rk.GetValue(key, null);
-                if(result != null) {
-                    return (string)result;
+            using(RegistryKey rk = Open(@"SOFTWARE\Zenledex GmbH\Statik", null)) {
+                if(rk != null) {
+                    object result = rk.GetValue(key, null);
+                    if(result != null) {
+                        return (string)result;
+                    }
                 }
             }
             return null;
@@ -34,7 +36,8 @@ namespace ZENVEVIO_Installer {
 
         /// <summary>
         /// Walks the path one segment at a time through recursion, opening keys or creating them
-        /// when create is set. Any exception yields null. Intermediate keys are not disposed.
+        /// when create is set. Any exception, or a missing key on the way, yields null. Intermediate
+        /// keys are disposed once the next one is open.
         /// </summary>
         private static RegistryKey Open(string path, RegistryKey start = null, bool create = false) {
             if(start == null) start = Microsoft.Win32.Registry.CurrentUser;
@@ -49,8 +52,9 @@ namespace ZENVEVIO_Installer {
                 else {
                     result = start.OpenSubKey(s[0]);
                 }
-                if(s.Length >= 2) {
-                    result = Open(s[1], result, create);
+                if(s.Length >= 2 && result != null) {
+                    using(RegistryKey parent = result)
+                        result = Open(s[1], parent, create);
                 }
             } catch { result = null; }
             return result;

@@ -9,7 +9,7 @@ namespace ZENVEVIO_Installer {
         [StructLayout(LayoutKind.Sequential)]
         public struct SHFILEINFO {
             public IntPtr hIcon;
-            public IntPtr iIcon;
+            public int iIcon;
             public uint dwAttributes;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
             public string szDisplayName;
@@ -38,11 +38,11 @@ namespace ZENVEVIO_Installer {
 
         /// <summary>
         /// Combines the parent folder with the shell display name of the last segment. If the shell
-        /// call fails, endFolder is null.
+        /// call fails, for a folder that does not exist yet, the last segment is kept as it is.
         /// </summary>
         public static string GetDisplayFolder(string path) {
             string folder = System.IO.Path.GetDirectoryName(path);
-            string endFolder = GetDisplayName(path);
+            string endFolder = GetDisplayName(path) ?? System.IO.Path.GetFileName(path);
 
             return System.IO.Path.Combine(folder, endFolder);
         }

@@ -55,7 +55,10 @@ namespace ZENVEVIO_Installer
                 checkBoxLocation.Y = cellBounds.Y + contentBounds.Top + 3;
                 // The light gray rectangle offset by one pixel acts as a shadow under the box in
                 // the fore color.
-                graphics.DrawRectangle(new Pen(new SolidBrush(Color.LightGray)), checkBoxLocation.X + 1, checkBoxLocation.Y + 1, 10, 10); graphics.DrawRectangle(new Pen(new SolidBrush(cellStyle.ForeColor)), checkBoxLocation.X, checkBoxLocation.Y, 10, 10);
+                using (Pen shadow = new Pen(Color.LightGray), frame = new Pen(cellStyle.ForeColor))
+                {
+                    graphics.DrawRectangle(shadow, checkBoxLocation.X + 1, checkBoxLocation.Y + 1, 10, 10); graphics.DrawRectangle(frame, checkBoxLocation.X, checkBoxLocation.Y, 10, 10);
+                }
 
                 if (((Version)value).Selected)
                 {

@@ -28,6 +28,21 @@ namespace Suite.Tests
                 Assert.Equal(lastInstall, Find<TextBox>(window, "_path").Text);
                 Assert.Equal(2, Find<ComboBox>(window, "_langBox").Items.Count);
                 Assert.Equal(new[] { "Anschlüsse", "Pfetten", "Auftragsverwaltung" }, Rows(window).Select(m => m.Name));
+
+                // Media without classic editions, or without any Eurocode one.
+                LoadModules(new Dictionary<string, string> { { "EC", Path.Combine(Setup, "EC") }, { "local", lastInstall } });
+                Assert.Equal(3, Modul.Modules.Count);
+                LoadModules(new Dictionary<string, string> { { "CE", Path.Combine(Setup, "CE") }, { "local", lastInstall } });
+                Assert.Empty(Modul.Modules);
+            }
+            string notYet = Path.Combine(lastInstall, "STATIK");
+            Assert.Equal(notYet, SpecialFoldersInterop.GetDisplayFolder(notYet));
+
+            // The media's InstallConfig.xml lists the launcher, which is not on these media.
+            using (var installer = System.Diagnostics.Process.Start("mono", "\"" + Path.Combine(Setup, "ZENVEVIO_Installer.exe") + "\""))
+            {
+                Assert.False(installer.WaitForExit(5000));
+                installer.Kill();
             }
         }
 
@@ -43,6 +58,12 @@ namespace Suite.Tests
                 Assert.Equal("Install", Find<Button>(window, "_install").Text);
                 Assert.Equal("Program", Find<DataGridView>(window, "_grid").Columns["_colName"].HeaderText);
             }
+
+            string langDir = Temp.Folder();
+            File.WriteAllText(Path.Combine(langDir, "lang.en_gb.xml"), "<lang id=\"en_gb\" display=\"English\"><!-- buttons --><text key=\"install\">Install</text></lang>");
+            Lang.LoadLangSupport(langDir);
+            Lang.SelectLang("en_gb");
+            Assert.Equal("Install", Lang.L("install"));
         }
 
         [Fact]
@@ -65,6 +86,12 @@ namespace Suite.Tests
                 Assert.True(Modul.IsAllSelected("CE"));
                 Assert.False(pfetten.VersionCD.Selected);
                 Assert.True(allClassic.Checked);
+
+                // Classic chosen for all, then media without classic editions: none is chosen.
+                LoadModules(new Dictionary<string, string> { { "EC", Path.Combine(Setup, "EC") } });
+                Modul.SetPackage("CE");
+                Assert.Equal(0, Modul.CountInstallModules());
+                Assert.Equal(string.Empty, Modul.GetInstallModules());
             }
         }
 
@@ -82,6 +109,7 @@ namespace Suite.Tests
                 Assert.Null(code.Code);
                 Assert.True(Modul.IsAllSelected("CE"));
                 Assert.False(ConfigCode.ValidateCode("1234").Valid);
+                Assert.False(ConfigCode.ValidateCode("1234 6789ABCDEF").Valid);
             }
         }
 
@@ -194,6 +222,16 @@ namespace Suite.Tests
             window.Show();
             Pump(() => Rows(window).Count == 3);
             return window;
+        }
+
+        private static void LoadModules(Dictionary<string, string> paths)
+        {
+            var loaded = new ManualResetEvent(false);
+            Modul.OnBuildFinished finished = () => loaded.Set();
+            Modul.BuildFinished += finished;
+            Modul.LoadModules(paths, false);
+            Assert.True(loaded.WaitOne(10000));
+            Modul.BuildFinished -= finished;
         }
 
         private static List<Modul> Rows(Form window)

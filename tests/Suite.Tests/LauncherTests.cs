@@ -66,10 +66,16 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void ProcessToThread_does_nothing_for_a_missing_program()
+        public void ProcessToThread_does_nothing_for_a_missing_program_and_logs_one_that_cannot_start()
         {
             new ProcessToThread(Path.Combine(Temp.Folder(), "missing.exe")).OpenProcess();
             new ProcessToThread(Path.Combine(Temp.Folder(), "missing.exe"), "/lang en-GB").OpenProcess();
+
+            string notAProgram = Path.Combine(Temp.Folder(), "DATENH.exe");
+            File.WriteAllText(notAProgram, "not a program");
+            new ProcessToThread(notAProgram).OpenProcess();
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zenledex", "CylaTra", "Launcher.log");
+            Assert.Contains(notAProgram, File.ReadAllText(log));
         }
 
         [Fact]

@@ -137,8 +137,8 @@ namespace MellaTia.Models
             foreach (S2KAppData appDatum in this.LauncherConfig.S2KAppData)
             {
                 // Only the file name is kept, so a moved installation still resolves. For example
-                // "D:\Old\Tool.exe" becomes InstallPath + "\Tool.exe". A removed tool's path was
-                // saved as null and stays null, so it is read back as not installed.
+                // "D:\Old\Tool.exe" becomes InstallPath + "\Tool.exe". A path that an older start
+                // saved as null stays null, so it is read back as not installed.
                 if (appDatum.ExePath != null)
                     appDatum.ExePath = Path.Combine(this.InstallPath, Path.GetFileName(appDatum.ExePath));
             }
@@ -343,9 +343,10 @@ namespace MellaTia.Models
                         foreach (var removedApp in removedApps)
                         {
                             int idx                         = this.AppDataList.FindIndex(app => app.Identifier == removedApp.Identifier);
-                            // ExePath is cleared so the button for a removed tool cannot start the
-                            // old path.
-                            AppDataList[idx].ExePath        = null;
+                            // ExePath keeps only the file name, so the button for a removed tool
+                            // cannot start the old path and the next start finds the tool again
+                            // once it is reinstalled.
+                            AppDataList[idx].ExePath        = Path.GetFileName(AppDataList[idx].ExePath);
                             AppDataList[idx].AnchorPoint    = removedApp.AnchorPoint;
                             AppDataList[idx].IsInstalled    = false;
                         }
@@ -767,15 +768,14 @@ namespace MellaTia.Models
             }
             this.InstallPath            = this.InstallPath.Remove(numOfChars);
 
-            // ApplicationInfo.json is looked up in the current working directory, not in
-            // BaseDirectory. Starting from another directory only shows a warning, and the file is
-            // still read later.
-            this.appInfoPath            = Directory.GetCurrentDirectory();
+            // ApplicationInfo.json is looked up beside the launcher's exe, whatever the working
+            // directory. A missing file only shows a warning, and the file is still read later.
+            this.appInfoPath            = AppContext.BaseDirectory;
             this.appInfoPath            = Path.Combine(appInfoPath, "ApplicationInfo.json");
 
             if (!File.Exists(this.appInfoPath))
             {
-                MessageBox.Show("Warning: ApplicationInfo.json not found in " + Directory.GetCurrentDirectory());
+                MessageBox.Show("Warning: ApplicationInfo.json not found in " + AppContext.BaseDirectory);
             }
         }
     }

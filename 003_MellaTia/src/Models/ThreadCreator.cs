@@ -1,3 +1,4 @@
+using MellaTia.Service;
 using MellaTia.Views;
 using System.Diagnostics;
 using System.IO;
@@ -13,10 +14,8 @@ namespace MellaTia.Models
             // Starts the process on a separate thread so the UI does not wait on Process.Start.
             Thread t = new Thread(processCreator.OpenProcess);
             t.Start();
-            // The thread may already have finished or not yet run, so this flag is not set on
-            // every successful start.
-            if (t.ThreadState == System.Threading.ThreadState.Running)
-                app.HasNewProcessStartet = true;
+            // Set on every start, whether the thread has run yet or has already finished.
+            app.HasNewProcessStartet = true;
         }
 
         public ThreadCreator(string exePath, string args)
@@ -44,8 +43,8 @@ namespace MellaTia.Models
         {
             using (Process process = new Process())
             {        
-                // With arguments, start failures are swallowed; without them, an exception from
-                // Process.Start ends this thread unhandled.
+                // A failed start, with or without arguments, is written to the log and ends this
+                // thread quietly.
                 if (File.Exists(exePath) && !string.IsNullOrWhiteSpace(args))
                 {
                     process.StartInfo.Arguments = args;
@@ -55,8 +54,9 @@ namespace MellaTia.Models
                         process.Start();
                         return;
                     }
-                    catch (System.Exception)
+                    catch (System.Exception e)
                     {
+                        Log.Write(exePath + ": " + e.Message, LogLevel.Error);
                         return;
 
                     }
@@ -65,7 +65,14 @@ namespace MellaTia.Models
                 if (File.Exists(exePath))
                 {
                     process.StartInfo.FileName = exePath;
-                    process.Start();
+                    try
+                    {
+                        process.Start();
+                    }
+                    catch (System.Exception e)
+                    {
+                        Log.Write(exePath + ": " + e.Message, LogLevel.Error);
+                    }
                 }
             }
         }

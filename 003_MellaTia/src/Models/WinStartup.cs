@@ -26,9 +26,14 @@ namespace MellaTia.Models
                     rk.Close();
 
                 }
+                else
+                {
+                    rk.Close();
+                }
             }
             else
             {
+                rk.Close();
                 rk = Registry.CurrentUser.OpenSubKey(sKey, true);
                 // False means no error when the value is already absent.
                 rk.DeleteValue("CylaTra", false);

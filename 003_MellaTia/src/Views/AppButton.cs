@@ -180,7 +180,7 @@ namespace MellaTia.Views
             set
             {
                 textWidth = value;
-                OnPropertyChanged("textWidth");
+                OnPropertyChanged("TextWidth");
             }
         }
 
@@ -200,6 +200,10 @@ namespace MellaTia.Views
                 if (!value)
                 {
                     AppImage.Opacity = 0.4;
+                }
+                else
+                {
+                    AppImage.Opacity = 1;
                 }
 
                 Panel.SetZIndex(MainBorder, 800);

@@ -70,20 +70,21 @@ namespace MellaTia.Views
     }
 
     /// <summary>
-    /// Setting a non-null value loads the image right away; the string must be an absolute URI, or
-    /// the Uri constructor throws. Null only clears the stored value and leaves the last image
-    /// shown.
+    /// Setting a non-null value, in code, in markup or through a binding, loads the image right
+    /// away; the string must be an absolute URI, or the Uri constructor throws. Null only clears
+    /// the stored value and leaves the last image shown.
     /// </summary>
     public string ButtonImagePath
     {
       get { return (string)GetValue(ButtonImagePathProperty); }
-      set {
-        if (value != null)
-          ButtonImage.Source = (ImageSource)new BitmapImage(new Uri(value, UriKind.Absolute));
-        SetValue(ButtonImagePathProperty, value); }
+      set { SetValue(ButtonImagePathProperty, value); }
     }
     public static DependencyProperty ButtonImagePathProperty =
-      DependencyProperty.Register("ButtonImagePath", typeof(string), typeof(MenuButton));
+      DependencyProperty.Register("ButtonImagePath", typeof(string), typeof(MenuButton), new PropertyMetadata((d, e) =>
+      {
+        if (e.NewValue != null)
+          ((MenuButton)d).ButtonImage.Source = (ImageSource)new BitmapImage(new Uri((string)e.NewValue, UriKind.Absolute));
+      }));
     public string ButtonName
     {
       get { return (string)GetValue(ButtonNameProperty); }

@@ -298,8 +298,8 @@ namespace MellaTia.Views
             MyPopup.IsOpen = false;
         }
         /// <summary>
-        /// Option 3 exists for icon size and order. Only the reset-order menu keeps this border in
-        /// its popup.
+        /// Option 3 exists for icon size and order. Only those two menus keep this border in their
+        /// popup.
         /// </summary>
         private void Btn3Border_MouseUp(object sender, MouseButtonEventArgs e)
         {
@@ -332,8 +332,8 @@ namespace MellaTia.Views
             switch (Name)
             {
                 case "BtnLanguage":
-                    // Only the reset-order menu keeps a third option, so the third border is taken
-                    // out of the panel for the other menus.
+                    // Only the icon-size and reset-order menus keep a third option, so the third
+                    // border is taken out of the panel for the other menus.
                     Panel.Children.Remove(Btn3Border);
                     TxtBxOption1.Text = MellaTia.Properties.Resources.LangEn;
                     TxtBxOption2.Text = MellaTia.Properties.Resources.LangGer;
@@ -344,9 +344,9 @@ namespace MellaTia.Views
                     TxtBxOption2.Text = MellaTia.Properties.Resources.ThemeBright;
                     break;
                 case "BtnIconSize":
-                    Panel.Children.Remove(Btn3Border);
                     TxtBxOption1.Text = MellaTia.Properties.Resources.IconSmall;
-                    TxtBxOption2.Text = MellaTia.Properties.Resources.IconLarge;
+                    TxtBxOption2.Text = MellaTia.Properties.Resources.IconMedium;
+                    TxtBxOption3.Text = MellaTia.Properties.Resources.IconLarge;
                     break;
                 case "BtnResetOrder":
                     TxtBxOption1.Text = MellaTia.Properties.Resources.BtnResetDefault;

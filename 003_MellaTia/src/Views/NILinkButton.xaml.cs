@@ -229,9 +229,8 @@ namespace MellaTia.Views
           try
           {
             string LinkAdress = string.Empty;
-            // A null WebLink falls back to the default shop page; an empty string is passed
-            // through unchanged.
-            if (parent.LinkedApp.WebLink != null)
+            // A null or empty WebLink falls back to the default shop page.
+            if (!string.IsNullOrEmpty(parent.LinkedApp.WebLink))
               LinkAdress = parent.LinkedApp.WebLink;
             else
               LinkAdress = @"https://www.vendor.example/Statiksoftware?modul=shop&action=overview&type=2";
@@ -241,10 +240,8 @@ namespace MellaTia.Views
           catch (Exception f)
           {
 
-            // The message is shown to the user, then rethrown, so the dialog is not closed on
-            // failure.
+            // The message is shown to the user, then the dialog closes as after a success.
             MessageBox.Show(f.Message);
-            throw;
           }
           break;
         case "BtnNILinkClose":

@@ -22,13 +22,14 @@ namespace MellaTia.Views
             set => SetValue(SplitterColorProperty, value);
         }
 
-        public static DependencyProperty SplitterBorderBrushProperty = DependencyProperty.Register("SplitterBorderBrush", typeof(Brush), typeof(Splitter));
+        // The border reads SplitterBorderBrush as a DynamicResource, so every new brush, set in
+        // code, in markup or through a binding, is also written to Resources.
+        public static DependencyProperty SplitterBorderBrushProperty = DependencyProperty.Register("SplitterBorderBrush", typeof(Brush), typeof(Splitter),
+            new PropertyMetadata((d, e) => ((Splitter)d).Resources["SplitterBorderBrush"] = e.NewValue));
         public Brush SplitterBorderBrush
         {
             get => (Brush)GetValue(SplitterBorderBrushProperty);
-            // The border reads SplitterBorderBrush as a DynamicResource, so the brush is also
-            // written to Resources.
-            set { SetValue(SplitterBorderBrushProperty, value); Resources["SplitterBorderBrush"] = value; }
+            set => SetValue(SplitterBorderBrushProperty, value);
         }
         #endregion Properties
 

@@ -258,11 +258,20 @@ namespace MellaTia.Views
             {
                 // Disposing the Process object only releases the handle; the started program keeps
                 // running.
-                using (var proc = new Process())
+                // A program that is missing or cannot be started shows why instead of ending the
+                // launcher.
+                try
                 {
-                    proc.StartInfo.FileName = PathOrderManagement;
-                    proc.Start();
-                }  
+                    using (var proc = new Process())
+                    {
+                        proc.StartInfo.FileName = PathOrderManagement;
+                        proc.Start();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
             else
             {
@@ -274,10 +283,17 @@ namespace MellaTia.Views
         {
             if (PathRemoteMaintenance != null)
             {
-                using (var proc = new Process())
+                try
                 {
-                    proc.StartInfo.FileName = PathRemoteMaintenance;
-                    proc.Start();
+                    using (var proc = new Process())
+                    {
+                        proc.StartInfo.FileName = PathRemoteMaintenance;
+                        proc.Start();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
                 }
             }
             else
@@ -288,14 +304,14 @@ namespace MellaTia.Views
 
         private void BtnUpdate_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            // A null path shows a message; an empty or invalid path still reaches the try block.
+            // A null path shows a message; an empty, invalid or unstartable path shows why.
             if (PathUpdate != null)
             {
+                // The current directory is switched to the updater's folder before starting
+                // it, then restored to the value saved here, also when the start fails.
+                string currentDir = Directory.GetCurrentDirectory();
                 try
                 {
-                    // The current directory is switched to the updater's folder before starting
-                    // it, then restored to the value saved here.
-                    string currentDir = Directory.GetCurrentDirectory();
                     string parentDir = Directory.GetParent(PathUpdate).FullName;
 
                     Directory.SetCurrentDirectory(parentDir);
@@ -304,12 +320,14 @@ namespace MellaTia.Views
                         proc.StartInfo.FileName = PathUpdate;
                         proc.Start();
                     }
-
-                    Directory.SetCurrentDirectory(currentDir);
                 }
-                catch (DirectoryNotFoundException ex)
+                catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    Directory.SetCurrentDirectory(currentDir);
                 }
             }
             else

@@ -358,18 +358,25 @@ namespace MellaTia.Views
         /// </summary>
         private void BtnOrderManagement_MouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            // Only a null path shows the message; an empty or invalid path reaches Process.Start
-            // and throws.
+            // Only a null path shows this message; an empty, invalid or unstartable path shows
+            // why Process.Start failed.
             if (PathOrderManagement != null)
             {
-                // Starting the application
-                using (Process p = new Process())
+                try
                 {
-                    // Disposing the Process object only releases the handle; the started
-                    // application keeps running.
-                    p.StartInfo.FileName = PathOrderManagement;
-                    // Start the application
-                    p.Start();
+                    // Starting the application
+                    using (Process p = new Process())
+                    {
+                        // Disposing the Process object only releases the handle; the started
+                        // application keeps running.
+                        p.StartInfo.FileName = PathOrderManagement;
+                        // Start the application
+                        p.Start();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
                 }
             }
             else
@@ -393,12 +400,19 @@ namespace MellaTia.Views
             // ChosenLanguage.
             if (PathRemoteMaintenance != null)
             {
-                // Starting the application
-                using (Process p = new Process())
+                try
                 {
-                    p.StartInfo.FileName = PathRemoteMaintenance;
-                    // Start the application
-                    p.Start();
+                    // Starting the application
+                    using (Process p = new Process())
+                    {
+                        p.StartInfo.FileName = PathRemoteMaintenance;
+                        // Start the application
+                        p.Start();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
                 }
             }
             else
@@ -417,19 +431,17 @@ namespace MellaTia.Views
         /// </summary>
         private void BtnUpdate_MouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            // Only DirectoryNotFoundException is caught; a missing StatikUpdate.exe or a failed
-            // start goes uncaught.
+            // A missing folder, a missing StatikUpdate.exe or a failed start shows why.
             if (PathUpdate != null)
             {
+                // Saving the current path of the launcher
+                string currentDir = Directory.GetCurrentDirectory();
                 try
                 {
-                    // Saving the current path of the launcher
-                    string currentDir = Directory.GetCurrentDirectory();
-
                     // Saving update path and update file
                     string cd = Path.GetDirectoryName(PathUpdate);
                     // The working directory is switched so the updater starts inside its own
-                    // folder; it is restored afterwards only when no exception occurs.
+                    // folder; it is restored afterwards, also when an exception occurs.
                     Directory.SetCurrentDirectory(cd);
                     string appName = PathUpdate;
 
@@ -440,13 +452,15 @@ namespace MellaTia.Views
                         // Start the application
                         p.Start();
                     }
-
-                    // Setting current path of the launcher
-                    Directory.SetCurrentDirectory(currentDir);
                 }
-                catch (DirectoryNotFoundException ex)
+                catch (Exception ex)
                 {
                     _ = MessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    // Setting current path of the launcher
+                    Directory.SetCurrentDirectory(currentDir);
                 }
             }
             else

@@ -86,8 +86,8 @@ namespace MellaTia.Views
             // Open the update information window at the center of the launcher.
             OpenAtLauncherCenter();
 
-            // Disables the launcher while the dialog is open; only the two buttons turn it back
-            // on, so closing through the title bar leaves the launcher disabled.
+            // Disables the launcher while the dialog is open; the two buttons turn it back on, and
+            // so does closing the dialog any other way (title bar, Alt+F4).
             main.IsEnabled = false;
         }
 
@@ -176,9 +176,9 @@ namespace MellaTia.Views
             Left = main.Left + (main.ActualWidth / 2) - (Width / 2);
             Top = main.Top + (main.ActualHeight / 2) - (Height / 2);
 
-            // Uses the full screen bounds including the taskbar, with a 20 px inset; the later
+            // Uses the screen's working area, without the taskbar, with a 20 px inset; the later
             // right and bottom checks win over the left and top ones.
-            Rectangle workingArea = launcherScreen.Bounds;
+            Rectangle workingArea = launcherScreen.WorkingArea;
             if (Left <= workingArea.X)
             {
                 // The update information window is about to reach the left bound of the screen.
@@ -191,16 +191,16 @@ namespace MellaTia.Views
                 Top = workingArea.Y + 20;
             }
 
-            if (Left + Width >= launcherScreen.Bounds.X + launcherScreen.Bounds.Width)
+            if (Left + Width >= workingArea.X + workingArea.Width)
             {
                 // The update information window is about to reach the right bound of the screen.
-                Left = (launcherScreen.Bounds.X + launcherScreen.Bounds.Width) - Width - 20;
+                Left = (workingArea.X + workingArea.Width) - Width - 20;
             }
 
-            if (Top + Height >= launcherScreen.Bounds.Y + launcherScreen.Bounds.Height)
+            if (Top + Height >= workingArea.Y + workingArea.Height)
             {
                 // The update information window is about to reach the bottom bound of the screen.
-                Top = (launcherScreen.Bounds.Y + launcherScreen.Bounds.Height) - Height - 20;
+                Top = (workingArea.Y + workingArea.Height) - Height - 20;
             }
         }
 
@@ -209,6 +209,8 @@ namespace MellaTia.Views
         /// </summary>
         private void UpdateWndControl_Closed(object sender, EventArgs e)
         {
+            main.IsEnabled = true;
+
             // Repeats the Checked handler so the setting holds even though the checkbox cannot
             // change after closing; unchecking is not undone here.
             if (ChkBxDoNotShowAgain.IsChecked == true)

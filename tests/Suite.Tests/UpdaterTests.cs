@@ -95,12 +95,12 @@ namespace Suite.Tests
         }
 
         [Fact]
-        public void ProcessHelper_reports_failure_without_a_launcher_process()
+        public void ProcessHelper_reports_success_without_a_launcher_process()
         {
             var helper = new ProcessHelper("no-such-launcher");
 
             Assert.False(helper.IsProcessRunning());
-            Assert.False(helper.KillLauncherProcess());
+            Assert.True(helper.KillLauncherProcess());
         }
     }
 }

@@ -24,13 +24,16 @@ namespace Zenledex.CylaTraUpdater.HelperTools
 
         #region METHODS
 
+        /// <summary>
+        /// True when every launcher process has exited, or none was running.
+        /// </summary>
         public bool KillLauncherProcess()
         {
-            bool processExited = false;
+            bool processExited = true;
             foreach (Process process in Process.GetProcessesByName(LauncherProcessName))
             {
                 process.CloseMainWindow();
-                processExited = process.WaitForExit(5000);
+                processExited &= process.WaitForExit(5000);
             }
 
             Thread.Sleep(500);

@@ -224,12 +224,13 @@ namespace Suite.Tests
             return window;
         }
 
-        private static void LoadModules(Dictionary<string, string> paths)
+        /// <summary>Builds the module list, as the window does, and waits until it is done.</summary>
+        internal static void LoadModules(Dictionary<string, string> paths, bool launcherOnly = false)
         {
             var loaded = new ManualResetEvent(false);
             Modul.OnBuildFinished finished = () => loaded.Set();
             Modul.BuildFinished += finished;
-            Modul.LoadModules(paths, false);
+            Modul.LoadModules(paths, launcherOnly);
             Assert.True(loaded.WaitOne(10000));
             Modul.BuildFinished -= finished;
         }
@@ -295,16 +296,13 @@ namespace Suite.Tests
                 Installer.ResourcesPath = Path.Combine(setup, "Resources");
                 Installer.CreateLinkDesktop = true;
 
-                var loaded = new ManualResetEvent(false);
-                Modul.BuildFinished += () => loaded.Set();
-                Modul.LoadModules(new Dictionary<string, string>
+                InstallerTests.LoadModules(new Dictionary<string, string>
                 {
                     { "EC", Path.Combine(setup, "EC") },
                     { "CE", Path.Combine(setup, "CE") },
                     { "Icon", Path.Combine(setup, "Resources") },
                     { "local", target },
                 }, launcherOnly);
-                Assert.True(loaded.WaitOne(10000));
             }
 
             public void Install(string package)

@@ -74,8 +74,7 @@ namespace Suite.Tests
             string notAProgram = Path.Combine(Temp.Folder(), "DATENH.exe");
             File.WriteAllText(notAProgram, "not a program");
             new ProcessToThread(notAProgram).OpenProcess();
-            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zenledex", "CylaTra", "Launcher.log");
-            Assert.Contains(notAProgram, File.ReadAllText(log));
+            Assert.Contains(notAProgram, File.ReadAllText(MellaTia.Service.Log.LogPath));
         }
 
         [Fact]

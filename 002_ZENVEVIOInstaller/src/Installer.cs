@@ -134,8 +134,9 @@ namespace ZENVEVIO_Installer
                     try
                     {
                         // Top-level files go through Copy without a backup folder, so any file
-                        // they replace is moved into _backupPath. Subfolders below pass their own
-                        // backup target.
+                        // they replace is moved into _backupPath. The launcher's are backed up
+                        // into LAUNCHER there, which a cancel merges back into the launcher
+                        // folder. Subfolders below pass their own backup target.
                         foreach (string file in Directory.GetFiles(source))
                         {
                             if (_cancel) return;
@@ -145,7 +146,7 @@ namespace ZENVEVIO_Installer
                             // The launcher module is the only one copied into the launcher folder.
                             // Every other module goes into the install folder.
                             if (modul.Name == "CylaTra")
-                                Copy(file, _launcherInstallPath, "", false);
+                                Copy(file, _launcherInstallPath, Path.Combine(_backupPath, "LAUNCHER"), false);
                             else
                                 Copy(file, _installPath, "", false);
 
@@ -157,7 +158,7 @@ namespace ZENVEVIO_Installer
                             if (_cancel) return;
 
                             if (modul.Name == "CylaTra")
-                                CopyDir(dir, _launcherInstallPath, _backupPath);
+                                CopyDir(dir, _launcherInstallPath, Path.Combine(_backupPath, "LAUNCHER"));
                             else
                                 CopyDir(dir, _installPath, _backupPath);
                         }

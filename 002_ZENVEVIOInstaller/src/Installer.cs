@@ -503,9 +503,8 @@ namespace ZENVEVIO_Installer
                 foreach (string fil in Directory.GetFiles(_backupPath))
                 {
                     string filName = Path.GetFileName(fil);
-                    string filName2 = filName;
 
-                    string toPath = Path.Combine(_installPath, filName2);
+                    string toPath = Path.Combine(_installPath, filName);
 
                     if (File.Exists(toPath))
                         File.Delete(toPath);
@@ -518,9 +517,8 @@ namespace ZENVEVIO_Installer
                 foreach (string dir in Directory.GetDirectories(_backupPath))
                 {
                     string dirName = Path.GetFileName(dir);
-                    string dirName2 = dirName;
 
-                    string toPath = Path.Combine(_installPath, dirName2);
+                    string toPath = Path.Combine(_installPath, dirName);
                     if (File.Exists(toPath))
                         File.Delete(toPath);
 

@@ -165,20 +165,20 @@ namespace Zenledex.CylaTraUpdater.HelperTools
         {
             string dirName = UpdaterSubDir;
 
-            string pathTarget = Path.Combine(extractPath, dirName);
-            string pathSource = Path.Combine(extractPath, dirName + "_tmp");
-            if (Directory.Exists(pathSource))
+            string pathSource = Path.Combine(extractPath, dirName);
+            string pathTarget = Path.Combine(extractPath, dirName + "_tmp");
+            if (Directory.Exists(pathTarget))
             {
                 string executingAssemblyName = AppDomain.CurrentDomain.FriendlyName;
-                if (File.Exists(Path.Combine(pathSource, executingAssemblyName)))
+                if (File.Exists(Path.Combine(pathTarget, executingAssemblyName)))
                 {
-                    Directory.Delete(pathSource, true);
+                    Directory.Delete(pathTarget, true);
                 }                
             }            
 
-            if (Directory.Exists(pathTarget))
+            if (Directory.Exists(pathSource))
             {
-                Directory.Move(pathTarget, pathSource);
+                Directory.Move(pathSource, pathTarget);
                 return true;
             }
             return false;

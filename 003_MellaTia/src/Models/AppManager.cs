@@ -364,7 +364,7 @@ namespace MellaTia.Models
                         // SortAppsDefault also recalculates every anchor in the list and redraws
                         // the canvases as it runs, so the result being discarded does not undo
                         // that work.
-                        newNICanvasList = this.SortAppsDefault(newNICanvasList);
+                        this.SortAppsDefault(newNICanvasList);
                     }
 
                     if (changedApps[Enums.InstallationChange.Added].Count > 0)
@@ -372,10 +372,10 @@ namespace MellaTia.Models
                         //Add new app to free place on canvas
                         this.AssignAddedAppsAnchors();
 
-                        var installedApps = this.AppDataList.Where(app => app.IsInstalled == false).ToList();
+                        var uninstalledApps = this.AppDataList.Where(app => app.IsInstalled == false).ToList();
                         // This pass re-anchors the uninstalled apps and redraws the canvases after
                         // the added apps have been placed.
-                        installedApps = this.SortAppsDefault(installedApps);
+                        this.SortAppsDefault(uninstalledApps);
                        MessageBox.Show(Properties.Resources.FoundNewApps, "Info", MessageBoxButton.OK, MessageBoxImage.Information);
 
                     }                    
@@ -542,8 +542,6 @@ namespace MellaTia.Models
 
             foreach (S2KAppData data in appDataList)
             {
-                string appName = data.Identifier;
-
                 if (data.IsInstalled)
                 {
                     data.AnchorPoint = new Point(i, j);
@@ -573,7 +571,7 @@ namespace MellaTia.Models
                 case Enums.AppOrder.Default:
                     // Default ordering only reapplies anchors and redraws. It does not reorder
                     // LauncherConfig.S2KAppData.
-                    List<S2KAppData> sortedAppDataList = this.SortAppsDefault(this.LauncherConfig.S2KAppData);
+                    this.SortAppsDefault(this.LauncherConfig.S2KAppData);
                     break;
 
                 case Enums.AppOrder.AlphabeticalAscent:
@@ -605,13 +603,13 @@ namespace MellaTia.Models
             List<S2KAppData> installedApps              = appsToSort.Where(app => app.IsInstalled).ToList();
             List<S2KAppData> uninstalledApps            = appsToSort.Where(app => !app.IsInstalled).ToList();
 
-            var unSortedUninstalledApps                 = uninstalledApps.OrderBy(app => app.Group).ThenBy(app => app.GroupOrder);
-            var unSortedInstalledApps                   = installedApps.OrderBy(app => app.Group).ThenBy(app => app.GroupOrder);
+            var sortedUninstalledApps                   = uninstalledApps.OrderBy(app => app.Group).ThenBy(app => app.GroupOrder);
+            var sortedInstalledApps                     = installedApps.OrderBy(app => app.Group).ThenBy(app => app.GroupOrder);
 
-            List<S2KAppData> appGroup0                  = unSortedInstalledApps.Where(app => app.Group == 0).ToList();
-            List<S2KAppData> appGroup1                  = unSortedInstalledApps.Where(app => app.Group == 1).ToList();
-            List<S2KAppData> appGroup2                  = unSortedInstalledApps.Where(app => app.Group == 2).ToList();
-            List<S2KAppData> appGroup3                  = unSortedInstalledApps.Where(app => app.Group == 3).ToList();
+            List<S2KAppData> appGroup0                  = sortedInstalledApps.Where(app => app.Group == 0).ToList();
+            List<S2KAppData> appGroup1                  = sortedInstalledApps.Where(app => app.Group == 1).ToList();
+            List<S2KAppData> appGroup2                  = sortedInstalledApps.Where(app => app.Group == 2).ToList();
+            List<S2KAppData> appGroup3                  = sortedInstalledApps.Where(app => app.Group == 3).ToList();
 
             // The uninstalled row advances by one GridSize per app. With a startX of 0 and a
             // GridSize of 100, the anchors are 0, 100, 200 and so on.
@@ -668,11 +666,11 @@ namespace MellaTia.Models
                 rowCounter++;
             }
 
-            foreach (var game in unSortedUninstalledApps)
+            foreach (var app in sortedUninstalledApps)
             {
-                game.AnchorPoint    = new Point(x, 0);
+                app.AnchorPoint     = new Point(x, 0);
                 x                   += gridSize;
-                SortedApps.Add(game);
+                SortedApps.Add(app);
             }
 
             // This method also draws whatever it returns and resizes the window. A caller passing
@@ -747,15 +745,15 @@ namespace MellaTia.Models
             // Path of Config.cfg
             main.IsRegistryFound        = true;
             var appDataLocal            = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            var tempdir                 = Path.Combine(appDataLocal, "Zenledex", "CylaTra");
+            var configDir               = Path.Combine(appDataLocal, "Zenledex", "CylaTra");
 
             // Config.cfg lives under the user's local application data, apart from the install
             // folder. The folder is created on the first start.
-            if (!Directory.Exists(tempdir))
+            if (!Directory.Exists(configDir))
             {
-                Directory.CreateDirectory(tempdir);
+                Directory.CreateDirectory(configDir);
             }
-            this.CfgPath                = Path.Combine(tempdir, "Config.cfg");
+            this.CfgPath                = Path.Combine(configDir, "Config.cfg");
 
             // The second pass removes the last folder name. For example, "C:\Suite\Launcher"
             // becomes "C:\Suite", the folder searched for the tools' exe files.

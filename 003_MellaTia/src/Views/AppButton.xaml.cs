@@ -2,20 +2,17 @@ using Zenledex.API;
 using MellaTia.Models;
 using MellaTia.Models.Enums;
 using System;
-using System.CodeDom.Compiler;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
 
 namespace MellaTia.Views
 {
-    public class AppButton : UserControl, INotifyPropertyChanged, IComponentConnector
+    public partial class AppButton : UserControl, INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -714,68 +711,5 @@ namespace MellaTia.Views
         private double textHeight;
         private double textWidth;
         private bool isInstalled;
-        internal AppButton AppButtonControl;
-        internal Grid MainGrid;
-        internal Border MainBorder;
-        internal Grid ViewboxGrid;
-        internal Image AppImage;
-        internal TextBlock AppLabel;
-        private bool _contentLoaded;
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            Uri resourceLocater = new Uri("/CylaTra;component/views/appbutton.xaml", System.UriKind.Relative);
-
-            Application.LoadComponent(this, resourceLocater);
-        }
-
-        [DebuggerNonUserCode]
-        [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    AppButtonControl = (AppButton)target;
-                    return;
-
-                case 2:
-                    MainGrid = (Grid)target;
-                    return;
-
-                case 3:
-                    MainBorder = (Border)target;
-                    MainBorder.MouseEnter += UserControl_MouseEnter;
-                    MainBorder.MouseLeave += UserControl_MouseLeave;
-                    MainBorder.PreviewMouseLeftButtonDown += MainBorder_PreviewMouseLeftButtonDown;
-                    MainBorder.MouseMove += UserControl_MouseMove;
-                    MainBorder.PreviewMouseLeftButtonUp += MainBorder_PreviewMouseLeftButtonUp;
-                    return;
-
-                case 4:
-                    ViewboxGrid = (Grid)target;
-                    return;
-
-                case 5:
-                    AppImage = (Image)target;
-                    return;
-
-                case 6:
-                    AppLabel = (TextBlock)target;
-                    return;
-
-                default:
-                    _contentLoaded = true;
-                    return;
-            }
-        }
     }
 }

@@ -44,7 +44,7 @@ namespace MellaTia.Service
         {
             string launch = $"/currentversion {currentVersion} /lang {currentLanguage}";
             string pathToUpdate = Path.Combine(pathToUpdater, "CylaTraUpdater.exe");
-            ThreadCreator tC = new ThreadCreator(pathToUpdate, launch);
+            new ThreadCreator(pathToUpdate, launch);
         }
 
         /// <summary>

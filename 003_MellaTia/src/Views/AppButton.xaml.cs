@@ -512,7 +512,7 @@ namespace MellaTia.Views
                         {
                             if (System.IO.File.Exists(PathToExe))
                             {
-                                ThreadCreator tC = new ThreadCreator(PathToExe, this);
+                                new ThreadCreator(PathToExe, this);
                             }
                             else
                             {
@@ -680,7 +680,6 @@ namespace MellaTia.Views
         }
 
         private long tickCount;
-        private string resourcePath;
         public static readonly DependencyProperty PathProperty =
             DependencyProperty.Register("PathToExe", typeof(string), typeof(AppButton));
         public static DependencyProperty IdentifierProperty =

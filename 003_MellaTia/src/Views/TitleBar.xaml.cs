@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using MellaTia.Models.Enums;
 using MellaTia.Models;
-using Resources2 = MellaTia.Properties.Resources;
 
 namespace MellaTia.Views
 {
@@ -147,10 +146,10 @@ namespace MellaTia.Views
                 // The texts are read from the resource class at the moment of the call, so the
                 // ChosenLanguage value itself is not consulted; the resource culture must already
                 // be switched before this setter runs.
-                BtnOrderManagement.Content = Resources2.OrderManagement;
-                BtnUpdate.Content = Resources2.Update;
-                BtnRemoteMaintenance.Content = Resources2.RemoteMaintenance;
-                BtnOptions.Content = Resources2.Options;
+                BtnOrderManagement.Content = Properties.Resources.OrderManagement;
+                BtnUpdate.Content = Properties.Resources.Update;
+                BtnRemoteMaintenance.Content = Properties.Resources.RemoteMaintenance;
+                BtnOptions.Content = Properties.Resources.Options;
             }
         }
 
@@ -275,7 +274,7 @@ namespace MellaTia.Views
             }
             else
             {
-                MessageBox.Show(Resources2.noOrderManagement);
+                MessageBox.Show(Properties.Resources.noOrderManagement);
             }
         }
 
@@ -332,7 +331,7 @@ namespace MellaTia.Views
             }
             else
             {
-                MessageBox.Show(Resources2.noUpdate);
+                MessageBox.Show(Properties.Resources.noUpdate);
             }
         }
 

@@ -83,7 +83,7 @@ namespace MellaTia.Views
       DependencyProperty.Register("ButtonImagePath", typeof(string), typeof(MenuButton), new PropertyMetadata((d, e) =>
       {
         if (e.NewValue != null)
-          ((MenuButton)d).ButtonImage.Source = (ImageSource)new BitmapImage(new Uri((string)e.NewValue, UriKind.Absolute));
+          ((MenuButton)d).ButtonImage.Source = new BitmapImage(new Uri((string)e.NewValue, UriKind.Absolute));
       }));
     public string ButtonName
     {
@@ -291,7 +291,7 @@ namespace MellaTia.Views
     {
       // Toggles the checkbox by hand; clicks reach the border handler and drive the state from
       // here.
-      ChkBxMenuButton.IsChecked = (bool?)!ChkBxMenuButton.IsChecked;
+      ChkBxMenuButton.IsChecked = !ChkBxMenuButton.IsChecked;
       if (ChkBxMenuButton.IsChecked == true)
       {
         WinStartup.WriteRegistry(true);
@@ -313,7 +313,7 @@ namespace MellaTia.Views
       if (!AreAllAppsInstalled)
       {
         {
-          ChkBxMenuButton.IsChecked = (bool?)!ChkBxMenuButton.IsChecked;
+          ChkBxMenuButton.IsChecked = !ChkBxMenuButton.IsChecked;
           // The canvas is toggled before resizing so the new size reflects the changed visibility.
           launcher.ToggleNICanvas();
           launcher.ResizeLauncher();
@@ -323,7 +323,7 @@ namespace MellaTia.Views
 
     public void SetAutoUpdate()
     {
-      ChkBxMenuButton.IsChecked = (bool?)!ChkBxMenuButton.IsChecked;
+      ChkBxMenuButton.IsChecked = !ChkBxMenuButton.IsChecked;
 
       // Assigns CheckForUpdates and copies the same value into the config, keeping both flags
       // equal.

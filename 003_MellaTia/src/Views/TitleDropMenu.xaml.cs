@@ -438,24 +438,23 @@ namespace MellaTia.Views
                 string currentDir = Directory.GetCurrentDirectory();
                 try
                 {
-                    // Saving update path and update file
-                    string cd = Path.GetDirectoryName(PathUpdate);
+                    // Saving update path
+                    string updateDir = Path.GetDirectoryName(PathUpdate);
                     // The working directory is switched so the updater starts inside its own
                     // folder; it is restored afterwards, also when an exception occurs.
-                    Directory.SetCurrentDirectory(cd);
-                    string appName = PathUpdate;
+                    Directory.SetCurrentDirectory(updateDir);
 
                     // Starting the application
                     using (Process p = new Process())
                     {
-                        p.StartInfo.FileName = appName;
+                        p.StartInfo.FileName = PathUpdate;
                         // Start the application
                         p.Start();
                     }
                 }
                 catch (Exception ex)
                 {
-                    _ = MessageBox.Show(ex.Message);
+                    MessageBox.Show(ex.Message);
                 }
                 finally
                 {

@@ -76,11 +76,11 @@ namespace MellaTia.Views
 
             // Set the launcher version values.
             this.currentVersion = "v" + currentVersion;
-            // IsChecked is set after the handlers are attached; going from unchecked to false
-            // raises no Unchecked, so the update setting is left alone.
             this.serverVersion = "v" + serverVersion;
 
             // Do not show update information window again checkbox not set.
+            // IsChecked is set after the handlers are attached; going from unchecked to false
+            // raises no Unchecked, so the update setting is left alone.
             ChkBxDoNotShowAgain.IsChecked = false;
 
             // Open the update information window at the center of the launcher.

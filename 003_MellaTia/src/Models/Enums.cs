@@ -1,6 +1,3 @@
-using System.Drawing.Drawing2D;
-using System.Runtime.ConstrainedExecution;
-
 namespace MellaTia.Models
 {
     namespace Enums

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace MellaTia.Service
 {
     /// <summary>

@@ -141,8 +141,6 @@ namespace ZENVEVIO_Installer
                         {
                             if (_cancel) return;
 
-                            string fileName = Path.GetFileName(file);
-
                             // The launcher module is the only one copied into the launcher folder.
                             // Every other module goes into the install folder.
                             if (modul.Name == "CylaTra")
@@ -359,12 +357,8 @@ namespace ZENVEVIO_Installer
         {
             string fileName = Path.GetFileName(file);
             string newPath = Path.Combine(targetDir, fileName);
-            bool stopInstall = false;
 
             if (fileName.Trim() == "Thumbs.db")
-                stopInstall = true;
-
-            if (stopInstall)
                 return;
 
             if (once && File.Exists(newPath))
@@ -418,8 +412,6 @@ namespace ZENVEVIO_Installer
 
             foreach (string fil in Directory.GetFiles(sourceDir))
             {
-                string fileName = Path.GetFileName(fil);
-
                 Copy(fil, newPath, backupTarget, once);
 
                 _filesReady++;

@@ -10,7 +10,7 @@ namespace ZENVEVIO_Installer
         private System.Windows.Forms.Button _fernwartung;
         private System.Windows.Forms.Button _instManual;
         private System.Windows.Forms.Button _website;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label _telephone;
         private System.Windows.Forms.Label _version;
         private System.Windows.Forms.Label _copyright;
 
@@ -39,7 +39,7 @@ namespace ZENVEVIO_Installer
             this._fernwartung = new System.Windows.Forms.Button();
             this._instManual = new System.Windows.Forms.Button();
             this._website = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
+            this._telephone = new System.Windows.Forms.Label();
             this._version = new System.Windows.Forms.Label();
             this._copyright = new System.Windows.Forms.Label();
             this.SuspendLayout();
@@ -79,15 +79,15 @@ namespace ZENVEVIO_Installer
             this._website.UseVisualStyleBackColor = true;
             this._website.Click += new System.EventHandler(this._website_Click);
             // 
-            // label1
+            // _telephone
             // 
-            this.label1.Font = new System.Drawing.Font("Calibri", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.Location = new System.Drawing.Point(12, 177);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(211, 40);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "Telefon Support:\r\n+49 30 5550-100";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this._telephone.Font = new System.Drawing.Font("Calibri", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._telephone.Location = new System.Drawing.Point(12, 177);
+            this._telephone.Name = "_telephone";
+            this._telephone.Size = new System.Drawing.Size(211, 40);
+            this._telephone.TabIndex = 3;
+            this._telephone.Text = "Telefon Support:\r\n+49 30 5550-100";
+            this._telephone.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // _version
             // 
@@ -120,7 +120,7 @@ namespace ZENVEVIO_Installer
             this.ClientSize = new System.Drawing.Size(235, 270);
             this.Controls.Add(this._copyright);
             this.Controls.Add(this._version);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this._telephone);
             this.Controls.Add(this._website);
             this.Controls.Add(this._instManual);
             this.Controls.Add(this._fernwartung);

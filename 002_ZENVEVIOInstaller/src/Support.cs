@@ -18,7 +18,7 @@ namespace ZENVEVIO_Installer
             InitializeComponent();
             _instManual.Text = Lang.L("installationManual");
             _fernwartung.Text = Lang.L("remoteDesktop");
-            label1.Text = Lang.L("telephone");
+            _telephone.Text = Lang.L("telephone");
             _version.Text = String.Format("Version {0}", Installation.SetupVersion);
             // The designer text holds a {0} placeholder that receives the current year.
             _copyright.Text = String.Format(_copyright.Text, DateTime.Now.Year);

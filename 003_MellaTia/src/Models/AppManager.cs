@@ -533,33 +533,33 @@ namespace MellaTia.Models
         /// </summary>
         public void ResetAnchorPoints(List<S2KAppData> appDataList)
         {
-            // i and j are the column and row for installed apps, and k is the column for missing
-            // ones. l stays 0, so all missing apps share one row.
-            double i    = 0;
-            double j    = 0;
-            double k    = 0;
-            double l    = 0;
+            // installedX and installedY are the column and row for installed apps, and missingX is
+            // the column for missing ones. missingY stays 0, so all missing apps share one row.
+            double installedX   = 0;
+            double installedY   = 0;
+            double missingX     = 0;
+            double missingY     = 0;
 
             foreach (S2KAppData data in appDataList)
             {
                 if (data.IsInstalled)
                 {
-                    data.AnchorPoint = new Point(i, j);
+                    data.AnchorPoint = new Point(installedX, installedY);
 
-                    i += main.GridSize;
+                    installedX += main.GridSize;
                     // Installed apps wrap after six columns. With a GridSize of 100, the sixth app
-                    // moves i to 600, and 600 % 600 == 0 starts a new row.
-                    if (i % (6 * main.GridSize) == 0)
+                    // moves installedX to 600, and 600 % 600 == 0 starts a new row.
+                    if (installedX % (6 * main.GridSize) == 0)
                     {
-                        i = 0;
-                        j += main.GridSize;
+                        installedX = 0;
+                        installedY += main.GridSize;
                     }
                 }
                 else
                 {
-                    data.AnchorPoint = new Point(k, l);
+                    data.AnchorPoint = new Point(missingX, missingY);
 
-                    k += main.GridSize;
+                    missingX += main.GridSize;
                 }
             }
         }
